@@ -35,8 +35,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(GameObject target) => target.dontDestroyOnLoad = true;
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            GameObject.world.SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => GameObject.Every<T>().FirstOrDefault();
     }
 
     public class Component : Object
@@ -87,6 +86,9 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public static GameObject[] FindGameObjectsWithTag(string tag) => world.Where(g => g.tag == tag).ToArray();
+
+        /// <summary>The components of type T on every object in the running scene, as they are now.</summary>
+        internal static List<T> Every<T>() => world.SelectMany(g => g.components).OfType<T>().ToList();
 
         internal GameObject Clone(GameObject parent, Dictionary<object, object> map)
         {
@@ -155,13 +157,13 @@ namespace UnityEngine
         {
             frame++;
             Input.Hold(held);
-            foreach (Component c in Live().Where(c => !c.started).ToList())
+            foreach (Component c in GameObject.Every<Component>().Where(c => !c.started))
             {
                 c.started = true;
                 Send(c, "Start");
             }
             Physics2D.Simulate(Time.deltaTime);
-            foreach (Component c in Live().Where(c => c.started).ToList()) Send(c, "Update");
+            foreach (Component c in GameObject.Every<Component>().Where(c => c.started)) Send(c, "Update");
             EndFrame();
         }
 
@@ -190,8 +192,6 @@ namespace UnityEngine
             Input.Hold(new string[0]);
             Input.Hold(new string[0]);
         }
-
-        static IEnumerable<Component> Live() => GameObject.world.ToList().SelectMany(g => g.components);
 
         static void Remove(Object o, bool report)
         {

@@ -48,10 +48,8 @@ namespace UnityEngine
         {
             Vector2 end = origin + direction * distance;
             var swept = new Bounds((origin + end) * 0.5f, new Vector3(size.x + Mathf.Abs(end.x - origin.x), size.y + Mathf.Abs(end.y - origin.y)));
-            return new RaycastHit2D { collider = Colliders().FirstOrDefault(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(swept, c.bounds, 0)) };
+            return new RaycastHit2D { collider = GameObject.Every<Collider2D>().FirstOrDefault(c => (layerMask & 1 << c.gameObject.layer) != 0 && Overlap(swept, c.bounds, 0)) };
         }
-
-        static List<Collider2D> Colliders() => GameObject.world.SelectMany(g => g.components).OfType<Collider2D>().ToList();
 
         /// <summary>True when the boxes overlap by more than -slack on both axes.</summary>
         static bool Overlap(Bounds a, Bounds b, float slack)
@@ -67,8 +65,9 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float dt)
         {
-            List<Collider2D> all = Colliders();
-            foreach (Rigidbody2D body in GameObject.world.SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            List<Collider2D> all = GameObject.Every<Collider2D>();
+            List<Collider2D> solids = all.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToList();
+            foreach (Rigidbody2D body in GameObject.Every<Rigidbody2D>())
             {
                 Collider2D box = body.GetComponent<Collider2D>();
                 body.velocity += gravity * dt;
@@ -79,8 +78,8 @@ namespace UnityEngine
                     p[axis] += step;
                     body.transform.position = p;
                     if (box == null || box.isTrigger || step == 0) continue;
-                    foreach (Collider2D solid in all)
-                        if (!solid.isTrigger && solid.GetComponent<Rigidbody2D>() == null && Overlap(box.bounds, solid.bounds, -0.0001f))
+                    foreach (Collider2D solid in solids)
+                        if (Overlap(box.bounds, solid.bounds, -0.0001f))
                         {
                             p[axis] += step > 0 ? solid.bounds.min[axis] - box.bounds.max[axis] : solid.bounds.max[axis] - box.bounds.min[axis];
                             body.transform.position = p;
