@@ -80,6 +80,8 @@ public class CharacterController : MonoBehaviour
 
     public void Update()
     {
+        // Stopped time (an open dialogue) pauses the controller, so no input is read.
+        pause = Time.timeScale == 0;
         if (!pause)
         {
 
@@ -112,9 +114,9 @@ public class CharacterController : MonoBehaviour
                 _LastHorizontalInput = NONE;
             }
 
-            float move_right = Input.GetAxisRaw("Horizontal") * _RunSpeed * Time.deltaTime;
-            // The horizontal target is scaled by deltaTime and then by 10. At 40 run speed and a
-            // 0.016 s frame, that gives 40*0.016*10 = 6.4, so the target depends on frame time.
+            float move_right = Input.GetAxisRaw("Horizontal") * _RunSpeed / 60f;
+            // The horizontal target is the run speed per 1/60 s frame, times 10. At 40 run speed
+            // that gives 40/60*10 = 6.67, whatever the frame time.
             Vector3 vector_move_right = new Vector2(move_right * 10f, _Rigidbody.velocity.y);
 
             // Track double "tap" for dashing

@@ -289,8 +289,9 @@ public class GameTests
         Assert.Equal("Welcome.", manager.dialogText.text);
         Assert.Contains("sound Line #1", log);
         Vector2 still = Pos;
-        Play("left x10");
+        Play("left x10;jump");
         Assert.Equal(still, Pos);
+        Assert.Equal(1, Count("sound jump"));
         Play("click");
         Assert.Equal("Jump twice to go higher.", manager.dialogText.text);
         Assert.Contains("sound Line #2", log);
