@@ -5,11 +5,6 @@ using UnityEngine.UI;
 
 public class DialogueManager : MonoBehaviour
 {
-    /// <summary>
-    /// The dialogue panel animates in unscaled time, so it still moves while timeScale is 0.
-    /// </summary>
-    const AnimatorUpdateMode unscaledTime = AnimatorUpdateMode.UnscaledTime;
-
     Queue<string> sentences;
     Queue<string> sounds;
 
@@ -34,7 +29,8 @@ public class DialogueManager : MonoBehaviour
 
     public void StartDialogue(Dialogue dialogue)
     {
-        animator.updateMode = unscaledTime;
+        // The dialogue panel animates in unscaled time, so it still moves while timeScale is 0.
+        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
         animator.SetBool("IsOpen", true);
 
         // Freezing timeScale pauses physics and deltaTime-based movement until EndDialogue sets it
