@@ -61,7 +61,7 @@ public class Enemy1 : MonoBehaviour
 
     private bool IsGrounded()
     {
-        RaycastHit2D box_son = Physics2D.BoxCast(box.bounds.center, box.bounds.size, 0f, Vector2.down, box.bounds.extents.y, _PlatformLayer);
-        return box_son.collider != null;
+        RaycastHit2D raycastHit = Physics2D.BoxCast(box.bounds.center, box.bounds.size, 0f, Vector2.down, box.bounds.extents.y, _PlatformLayer);
+        return raycastHit.collider != null;
     }
 }
