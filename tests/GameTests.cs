@@ -1,4 +1,4 @@
-// The game's jobs, played through the example's own scenes and input lines.
+// Plays the game through the example's own scenes and input lines.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
